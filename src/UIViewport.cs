@@ -1,0 +1,38 @@
+using UnityEngine;
+
+
+[RequireComponent(typeof(Camera))]
+[ExecuteInEditMode]
+[AddComponentMenu("NGUI/UI/Viewport Camera")]
+public class UIViewport : MonoBehaviour {
+	
+	public Camera sourceCamera;
+	public Transform topLeft;
+	public Transform bottomRight;
+	public float fullSize = 1f;
+	
+	private Camera mCam;
+	
+	void Start () {
+		mCam = camera;
+		if (sourceCamera == null) sourceCamera = Camera.main;
+	}
+	
+	void LateUpdate () {
+		if (topLeft != null && bottomRight != null)
+		{
+			Vector3 tl = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 br = sourceCamera.WorldToScreenPoint(bottomRight.position);
+		
+			// Screen points are normalized to 0..1 viewport units; y comes from the bottom-right
+			// corner because screen y grows upward.
+			Rect rect = new Rect(tl.x/Screen.width, br.y/Screen.height, (br.x-tl.x)/Screen.width, (tl.y-br.y)/Screen.height);
+			float size = fullSize * rect.height;
+
+			// Assignments are guarded so the camera is only touched when the projected corners
+			// actually moved.
+			if (rect != mCam.rect) mCam.rect = rect;
+			if (mCam.orthographicSize != size) mCam.orthographicSize = size;
+		}
+	}
+}
