@@ -61,6 +61,11 @@ public class ShopGUI : MonoBehaviour
 		playerView.GetMover().PlayShopToIdle();
 	}
 	
+	void OnDestroy()
+	{
+		UnibillController.Instance.OnBuyComplete -= UnibillController_OnBuyComplete;
+	}
+
 	void Update ()
 	{
 		// Refreshed every frame so purchases credited asynchronously show up without an explicit
