@@ -182,7 +182,7 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
-			go.scene = building ?? loadOrder.FirstOrDefault() ?? "";
+			go.scene = building ?? loadOrder.LastOrDefault() ?? "";
 			objects.Add(go);
 		}
 
