@@ -42,17 +42,18 @@ public static class Host
 					Console.WriteLine("No active object " + rest);
 					break;
 				}
-				target.SendMessage("OnClick");
-				Engine.Frame();
+				Engine.Frame(() => target.SendMessage("OnClick"));
 				break;
 			case "tap":
 				var point = new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
 				Engine.PressMouse(point);
-				foreach (var recognizer in UnityEngine.Object.FindObjectsOfType<TapRecognizer>())
+				Engine.Frame(() =>
 				{
-					recognizer.Tap(point);
-				}
-				Engine.Frame();
+					foreach (var recognizer in UnityEngine.Object.FindObjectsOfType<TapRecognizer>())
+					{
+						recognizer.Tap(point);
+					}
+				});
 				break;
 			case "drag":
 				Find(words[1]).GetComponent<OBVOVANDemo_Joystick>().Hold(new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));

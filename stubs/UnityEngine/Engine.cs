@@ -112,11 +112,16 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Frame()
+		/// <summary>One frame; the host's input (a click or tap) is delivered after Start, as the interface handles it in Update.</summary>
+		public static void Frame(Action input = null)
 		{
 			inFrame = true;
 			Time.Advance(FrameStep);
 			StartNew();
+			if (input != null)
+			{
+				input();
+			}
 			if (Time.timeScale > 0f)
 			{
 				Broadcast("FixedUpdate");
