@@ -10,7 +10,7 @@ using Xunit;
 
 public static class World
 {
-	static readonly string prefs = Path.Combine(Path.GetTempPath(), "tests-playerprefs.txt");
+	static readonly string prefs = Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Environment.ProcessId + ".txt");
 
 	/// <summary>A new start of the program: the engine, the game's services and its session counters are new.</summary>
 	public static void Fresh(bool keepPrefs = false)
