@@ -47,11 +47,6 @@ namespace UnityEngine
 
 		[System.NonSerialized] bool playing;
 
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
-
 		public void Play()
 		{
 			playing = true;

@@ -372,16 +372,6 @@ namespace UnityEngine
 			get { return parent == null ? this : parent.root; }
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
