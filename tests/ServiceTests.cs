@@ -8,22 +8,6 @@ using Xunit;
 
 public class ServiceTests
 {
-	static string Out(Action action)
-	{
-		var output = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(output);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return output.ToString();
-	}
-
 	static PlayGamesPlatform Platform
 	{
 		get { return (PlayGamesPlatform)Social.Active; }
@@ -62,7 +46,7 @@ public class ServiceTests
 	public void ResultsShowTheInterstitialFirstThenEveryThird()
 	{
 		var gui = GameScene();
-		var shown = Enumerable.Range(1, 6).Where(n => Out(() =>
+		var shown = Enumerable.Range(1, 6).Where(n => World.Out(() =>
 		{
 			if (n % 2 == 0)
 			{
@@ -110,7 +94,7 @@ public class ServiceTests
 		Assert.Equal("5000", World.Label("ShopGUI/currentMoney"));
 
 		Unibill.Unibiller.CompleteNextPurchase();
-		Assert.DoesNotContain("Billing", Out(() => World.Find<ShopGUI>().NGUI_BuyReal(UnibillController.ItemId.None)));
+		Assert.DoesNotContain("Billing", World.Out(() => World.Find<ShopGUI>().NGUI_BuyReal(UnibillController.ItemId.None)));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -129,7 +113,7 @@ public class ServiceTests
 		SocialController.Instance.UnlockNewbieAchivement();
 		SocialController.Instance.PostScoreToScoresLeaderbord(7);
 		Assert.Equal(100, Platform.Achievements["ACHIEVEMENT_ID_NEWBIE"]);
-		Assert.Contains("Leaderboard LEADERBOARD_ID_SCORES: 7", Out(SocialController.Instance.ShowScoresLeaderboard));
+		Assert.Contains("Leaderboard LEADERBOARD_ID_SCORES: 7", World.Out(SocialController.Instance.ShowScoresLeaderboard));
 	}
 
 	[Fact]
@@ -192,7 +176,7 @@ public class ServiceTests
 		World.Fresh();
 		Engine.RegisterScene("ServiceTestsPlugins", () => new GameObject("Init").AddComponent<GooglePluginsInit_Test>());
 		Application.LoadLevel("ServiceTestsPlugins");
-		var output = Out(() => Engine.Frame());
+		var output = World.Out(() => Engine.Frame());
 		Assert.Contains("Analytics screen: Preloading", output);
 		Assert.Contains("Banner hidden", output);
 		Assert.True(Social.localUser.authenticated);

@@ -46,15 +46,24 @@ public static class World
 
 	public static string Run(params string[] commands)
 	{
-		var output = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(output);
-		try
+		return Out(() =>
 		{
 			foreach (var command in commands)
 			{
 				Host.Execute(command);
 			}
+		});
+	}
+
+	/// <summary>What the action printed.</summary>
+	public static string Out(Action action)
+	{
+		var output = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			action();
 		}
 		finally
 		{

@@ -176,7 +176,7 @@ namespace UnityEngine
 			}
 			objects.RemoveAll(g => g.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
-			coroutines.RemoveAll(c => c.done || !c.owner);
+			coroutines.RemoveAll(c => !c.owner);
 		}
 
 		internal static IEnumerable<T> Live<T>() where T : Component
@@ -401,7 +401,6 @@ namespace UnityEngine
 			co.lastFrame = Time.frameCount;
 			if (!(bool)(Guard(() => co.routine.MoveNext()) ?? false))
 			{
-				co.done = true;
 				coroutines.Remove(co);
 			}
 			else if (co.routine.Current is WaitForSeconds wait)

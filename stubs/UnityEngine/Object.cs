@@ -304,7 +304,6 @@ namespace UnityEngine
 		internal string name;
 		internal float resumeAt;
 		internal int lastFrame;
-		internal bool done;
 	}
 
 	public class YieldInstruction
