@@ -1,6 +1,5 @@
 // Tests the plug-in and service jobs: preloading, ads, billing, sign-in, menu taps, enemy walking and the plug-in test scene.
 using System;
-using System.IO;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
