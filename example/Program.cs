@@ -30,18 +30,19 @@ public static class Host
 			return true;
 		}
 		string rest = string.Join(" ", words.Skip(1));
-		var target = Find(rest);
+		string name = words[0] == "drag" ? words.ElementAtOrDefault(1) : rest;
+		var target = Find(name);
+		if (target == null && new[] { "click", "drag", "press", "release" }.Contains(words[0]))
+		{
+			Console.WriteLine("No active object " + name);
+			return true;
+		}
 		switch (words[0])
 		{
 			case "wait":
 				Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
 			case "click":
-				if (target == null)
-				{
-					Console.WriteLine("No active object " + rest);
-					break;
-				}
 				Engine.Frame(() => target.SendMessage("OnClick"));
 				break;
 			case "tap":
@@ -56,7 +57,7 @@ public static class Host
 				});
 				break;
 			case "drag":
-				Find(words[1]).GetComponent<OBVOVANDemo_Joystick>().Hold(new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
+				target.GetComponent<OBVOVANDemo_Joystick>().Hold(new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
 				break;
 			case "press":
 				target.GetComponent<OBVOVANDemo_Button>().Hold();
@@ -89,11 +90,22 @@ public static class Host
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	/// <summary>What the screen shows: scenes, labels, buttons, toggles, colliders in view and playing sounds.</summary>
+	/// <summary>The camera that draws an interface object: the one among its parents, else the main one.</summary>
+	static Camera CameraOver(Transform t)
+	{
+		return t == null ? Camera.main : t.GetComponent<Camera>() ?? CameraOver(t.parent);
+	}
+
+	/// <summary>What the screen shows: scenes, the view's state, labels, buttons, toggles, sprites, the pulse, colliders in view and playing sounds.</summary>
 	public static void Show()
 	{
 		var active = Engine.SceneObjects.Where(g => g.activeInHierarchy).ToArray();
 		Console.WriteLine("scenes: " + string.Join(", ", Engine.LoadedScenes));
+		var view = UnityEngine.Object.FindObjectOfType<PlayerView>();
+		if (view != null)
+		{
+			Console.WriteLine("view " + Engine.StateOf(view.GetComponent<Animator>()));
+		}
 		foreach (var go in active)
 		{
 			var label = go.GetComponent<UILabel>();
@@ -109,6 +121,16 @@ public static class Host
 			if (toggle != null)
 			{
 				Console.WriteLine("toggle " + go.name + " = " + toggle.value);
+			}
+			if (go.GetComponent<UISprite>() != null)
+			{
+				var s = CameraOver(go.transform).WorldToScreenPoint(go.transform.position);
+				Console.WriteLine("sprite " + PathOf(go.transform) + " at " + Math.Round(s.x) + "," + Math.Round(s.y));
+			}
+			var pulse = go.GetComponent<TweenColor>();
+			if (pulse != null && pulse.enabled)
+			{
+				Console.WriteLine("pulse " + PathOf(go.transform) + " every " + pulse.duration.ToString(CultureInfo.InvariantCulture) + " s");
 			}
 		}
 		var camera = Camera.main;
@@ -145,9 +167,16 @@ public static class Program
 		while ((line = Console.ReadLine()) != null)
 		{
 			Console.WriteLine("> " + line);
-			if (!Host.Execute(line))
+			try
 			{
-				break;
+				if (!Host.Execute(line))
+				{
+					break;
+				}
+			}
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+			{
+				Console.WriteLine("Missing or bad number: wait S, tap X Y, drag NAME DX DY");
 			}
 		}
 	}

@@ -69,6 +69,12 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>The state that the animator plays, for the host's screen.</summary>
+		public static string StateOf(Animator animator)
+		{
+			return animator.GetCurrentAnimatorStateInfo(0).name;
+		}
+
 		public static void PressMouse(Vector2 position)
 		{
 			Input.mouseButton = true;
