@@ -96,6 +96,13 @@ public static class Host
 		return t == null ? Camera.main : t.GetComponent<Camera>() ?? CameraOver(t.parent);
 	}
 
+	/// <summary>" at X,Y": where the camera draws a world point, in whole pixels.</summary>
+	static string ScreenAt(Camera camera, Vector3 point)
+	{
+		var s = camera.WorldToScreenPoint(point);
+		return " at " + Math.Round(s.x) + "," + Math.Round(s.y);
+	}
+
 	/// <summary>What the screen shows: scenes, the view's state, labels, buttons, toggles, sprites, the pulse, colliders in view and playing sounds.</summary>
 	public static void Show()
 	{
@@ -124,8 +131,7 @@ public static class Host
 			}
 			if (go.GetComponent<UISprite>() != null)
 			{
-				var s = CameraOver(go.transform).WorldToScreenPoint(go.transform.position);
-				Console.WriteLine("sprite " + PathOf(go.transform) + " at " + Math.Round(s.x) + "," + Math.Round(s.y));
+				Console.WriteLine("sprite " + PathOf(go.transform) + ScreenAt(CameraOver(go.transform), go.transform.position));
 			}
 			var pulse = go.GetComponent<TweenColor>();
 			if (pulse != null && pulse.enabled)
@@ -139,11 +145,11 @@ public static class Host
 			var collider = go.GetComponent<SphereCollider>();
 			if (camera != null && collider != null && collider.enabled)
 			{
-				var v = camera.WorldToViewportPoint(go.transform.position + go.transform.rotation * collider.center);
+				var centre = go.transform.position + go.transform.rotation * collider.center;
+				var v = camera.WorldToViewportPoint(centre);
 				if (v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f)
 				{
-					var s = camera.WorldToScreenPoint(go.transform.position + go.transform.rotation * collider.center);
-					Console.WriteLine("collider " + PathOf(go.transform) + " at " + Math.Round(s.x) + "," + Math.Round(s.y));
+					Console.WriteLine("collider " + PathOf(go.transform) + ScreenAt(camera, centre));
 				}
 			}
 		}
