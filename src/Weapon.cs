@@ -120,6 +120,8 @@ public class Weapon : MonoBehaviour
 		// Empty means both reserve and clip are at zero; a shot with an empty clip but reserve
 		// left still goes ahead.
 		if(IsEmpty()) return;
+		// A shot asked for while the animator is busy is dropped, so it must not take the target.
+		if(weaponAnimator.IsBusy()) return;
 		
 		HitZone zone = obj.GetComponent<HitZone>();
 		if (zone != null)
@@ -172,10 +174,10 @@ public class Weapon : MonoBehaviour
 	/// </summary>
 	public void OnHitFinish(Vector3 hitPosition)
 	{		
-		// bulletsInShot is taken per hit event; with clip 2 and 3 per shot the clip drops to 0 and
-		// no damage is dealt for that hit.
+		// bulletsInShot is taken per hit event; a hit that finds too few rounds in the clip deals
+		// no damage, the one that spends the last round still does.
 		clipCount -= info.bulletsInShot;
-		if(clipCount <= 0)
+		if(clipCount < 0)
 		{
 			clipCount = 0;
 		}

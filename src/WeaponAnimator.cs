@@ -135,7 +135,7 @@ public class WeaponAnimator : MonoBehaviour
 		this.shotSpeed = shotSpeed;	
 	}
 	
-	private bool IsBusy()
+	public bool IsBusy()
 	{
 		return (isShot == true || isReload == true || isHide == true);
 	}

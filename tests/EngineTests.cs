@@ -92,9 +92,21 @@ public class EngineTests
 			clips.Add(weapon.clipCount);
 		}
 		Assert.Equal(Enumerable.Range(0, 12).Reverse(), clips);
-		Assert.Equal((Weapon.Type.M9, 36, 11 * 60f), (weapon.type, weapon.bullets, zone.taken));
+		Assert.Equal((Weapon.Type.M9, 36, 12 * 60f), (weapon.type, weapon.bullets, zone.taken));
 		World.Run("wait 2");
 		Assert.Equal((12, 24), (weapon.clipCount, weapon.bullets));
+
+		// A shot asked for during a shot or a reload is dropped and takes no target.
+		var other = Build.Add<Zone>("Other");
+		var otherCollider = other.gameObject.AddComponent<SphereCollider>();
+		player.Shot(collider, Vector3.zero);
+		player.Shot(otherCollider, Vector3.zero);
+		World.Run("wait 0.3", "click Reload");
+		player.Shot(otherCollider, Vector3.zero);
+		World.Run("wait 2");
+		player.Shot(Build.Add<SphereCollider>("Wall"), Vector3.zero);
+		World.Run("wait 0.3");
+		Assert.Equal((13 * 60f, 0f), (zone.taken, other.taken));
 		Assert.Empty(Engine.Errors);
 	}
 
