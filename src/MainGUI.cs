@@ -89,7 +89,7 @@ public class MainGUI : MonoBehaviour
 		{
 			SocialController.Instance.UnlockEveryDay2Achivement();
 		}
-		if (daysInARow >= 5)
+		if (daysInARow >= 10)
 		{
 			SocialController.Instance.UnlockEveryDay3Achivement();
 		}

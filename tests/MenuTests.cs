@@ -103,6 +103,15 @@ public class MenuTests
 		Assert.True(((PlayGamesPlatform)Social.Active).Achievements.ContainsKey("ACHIEVEMENT_ID_EVERY_DAY_1"));
 		World.Restart("wait 1");
 		Assert.Equal(1, PlayerData.GetDaysInARow());
+
+		// A run of five days unlocks the second achievement; the third needs ten.
+		PlayerPrefs.SetInt("DaysInARow", 4);
+		PlayerPrefs.SetString("LastRunGameTime", DateTime.Now.AddDays(-1).ToString());
+		PlayerPrefs.Save();
+		World.Restart("wait 1");
+		var achievements = ((PlayGamesPlatform)Social.Active).Achievements;
+		Assert.True(achievements.ContainsKey("ACHIEVEMENT_ID_EVERY_DAY_2"));
+		Assert.False(achievements.ContainsKey("ACHIEVEMENT_ID_EVERY_DAY_3"));
 		Assert.Empty(Engine.Errors);
 	}
 
