@@ -28,6 +28,7 @@ public class EnemyStack : MonoBehaviour
 
 		var stage = PlayerData.GetCurrentStage();
 		info = Leveling.GetEnemyStackInfo(stage);
+		var destroyed = 0;
 		if (Enemies.Length > 0)
 		{
 			Shuffle(Enemies);
@@ -45,11 +46,12 @@ public class EnemyStack : MonoBehaviour
 					break;
 				}
 				Destroy(enemy.gameObject);
+				destroyed++;
 			}
 		}
-		// Destroyed enemies still read as null here within this frame, so only the kept ones are
-		// added to the level total.
-		PlayerData.enemyCount += Enemies.Count(enemy => enemy != null);
+		// Destroy takes effect at the frame's end, so the destroyed enemies are taken off by count
+		// and only the kept ones are added to the level total.
+		PlayerData.enemyCount += Enemies.Length - destroyed;
 	}
 
 	void Update()
