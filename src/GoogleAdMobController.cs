@@ -34,15 +34,7 @@ public class GoogleAdMobController
 
 	public static GoogleAdMobController Instance
 	{
-		get
-		{
-			GoogleAdMobController result;
-			if ((result = _instance) == null)
-			{
-				result = (_instance = new GoogleAdMobController());
-			}
-			return result;
-		}
+		get { return _instance ?? (_instance = new GoogleAdMobController()); }
 	}
 
 	public void Initialize(bool isTesting)

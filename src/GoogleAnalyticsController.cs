@@ -23,15 +23,7 @@ public class GoogleAnalyticsController
 
 	public static GoogleAnalyticsController Instance
 	{
-		get
-		{
-			GoogleAnalyticsController result;
-			if ((result = _instance) == null)
-			{
-				result = (_instance = new GoogleAnalyticsController());
-			}
-			return result;
-		}
+		get { return _instance ?? (_instance = new GoogleAnalyticsController()); }
 	}
 
 	public void Initialize(bool isTesting)
