@@ -57,14 +57,13 @@ public class GoogleAdMobController
 			// Test mode reads the Android device id through Java calls and registers it with
 			// SIMULATOR as a test device, as the ad service knows it (the id's MD5 in upper-case
 			// hex), so this device gets test ads.
-			string text = string.Empty;
-			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject @static = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaObject androidJavaObject = @static.Call<AndroidJavaObject>("getContentResolver", new object[0]);
-			AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("android.provider.Settings$Secure");
-			text = androidJavaClass2.CallStatic<string>("getString", new object[2] { androidJavaObject, "android_id" });
-			text = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(text))).Replace("-", string.Empty);
-			request = new AdRequest.Builder().AddTestDevice("SIMULATOR").AddTestDevice(text)
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
+			AndroidJavaClass settingsSecure = new AndroidJavaClass("android.provider.Settings$Secure");
+			string androidId = settingsSecure.CallStatic<string>("getString", contentResolver, "android_id");
+			string deviceId = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(androidId))).Replace("-", string.Empty);
+			request = new AdRequest.Builder().AddTestDevice("SIMULATOR").AddTestDevice(deviceId)
 				.Build();
 		}
 		if (banner != null)
@@ -253,9 +252,9 @@ public class GoogleAdMobController
 	/// </summary>
 	private void CheckInitializeComplete()
 	{
-		if (isBannerLoadComplete && isIntersitialLoadComplete && this.OnInitializeComplete != null)
+		if (isBannerLoadComplete && isIntersitialLoadComplete && OnInitializeComplete != null)
 		{
-			this.OnInitializeComplete();
+			OnInitializeComplete();
 		}
 	}
 }
