@@ -99,8 +99,8 @@ public class GameLogic : MonoBehaviour
 		isFinish = true;
 		// Bounty per enemy, guarded against zero enemies. This is integer division, so 100 bounty
 		// over 7 enemies gives 14 each, and 3 kills pay 42.
-		var kof = PlayerData.enemyCount == 0 ? 0 : (info.bounty / PlayerData.enemyCount);
-		var currentMoney = (int)kof * PlayerData.killedEnemyCount;
+		var bountyPerEnemy = PlayerData.enemyCount == 0 ? 0 : (info.bounty / PlayerData.enemyCount);
+		var currentMoney = bountyPerEnemy * PlayerData.killedEnemyCount;
 		PlayerData.SetCurrentMoney(PlayerData.GetCurrentMoney() + currentMoney);
 		GameGui.ShowDefeat(PlayerData.killedEnemyCount, currentMoney);
 	}
