@@ -35,12 +35,12 @@ public class EnemyStack : MonoBehaviour
 			// Each enemy is worth 100/N percent; enemies are destroyed from the shuffled front
 			// until the kept share reaches enemyCountPercent. Example: 4 enemies at 50% destroys 2
 			// and keeps 2.
-			var temp = 100f / Enemies.Length;
+			var percentPerEnemy = 100f / Enemies.Length;
 			// Clamped to at least 1 so that at least one enemy survives.
 			var residue = (100 - Mathf.Max(1f, info.enemyCountPercent));
 			foreach (var enemy in Enemies)
 			{
-				residue -= temp;
+				residue -= percentPerEnemy;
 				if (residue < 0)
 				{
 					break;
