@@ -50,7 +50,7 @@ public class Map : MonoBehaviour
 		if (_currentStackIndx >= 0 && _currentStackIndx < EnemyStacks.Length)
 		{
 			// Door changes run before the wave starts, keyed by map type and wave index.
-			RunSpecialLogin(type, _currentStackIndx);
+			RunSpecialLogic(type, _currentStackIndx);
 			EnemyStacks[_currentStackIndx].Run();
 		}
 		else
@@ -75,7 +75,7 @@ public class Map : MonoBehaviour
 	/// <summary>
 	/// Map3 has no case, so it has no door events.
 	/// </summary>
-	void RunSpecialLogin(Type type, int curStackIndx)
+	void RunSpecialLogic(Type type, int curStackIndx)
 	{
 		switch (type)
 		{
