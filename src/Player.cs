@@ -87,11 +87,11 @@ public class Player : MonoBehaviour
 
 	IEnumerator DeactivateWeaponDelayed()
 	{
-		var lastW = currentWeapon;
+		var lastWeapon = currentWeapon;
 		yield return new WaitForSeconds(.01f);
-		if (lastW != currentWeapon)
+		if (lastWeapon != currentWeapon)
 		{
-			lastW.gameObject.SetActive(false);
+			lastWeapon.gameObject.SetActive(false);
 		}
 	}
 
