@@ -145,8 +145,7 @@ public class UnibillController
 		
 		// A blank item is returned instead of null, both when nothing matches and when the lookup
 		// throws.
-		PurchasableItem purchasableCurrency = new PurchasableItem();
-		return purchasableCurrency;
+		return new PurchasableItem();
 	}
 
 	public decimal GetItemAmount(ItemId itemId)
